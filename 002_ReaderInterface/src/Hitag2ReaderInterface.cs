@@ -1,0 +1,508 @@
+using HitagWrapper;
+using System;
+using System.Collections;
+using System.IO.Ports;
+using System.Windows;
+
+namespace ReaderInterface
+{
+	/// <summary>
+	/// Summary description for HitagInterface.
+	/// </summary>
+	public class Hitag2ReaderInterface : IReaderInterface
+	{
+		/// <summary>
+		/// Shared by the open/close helpers; created lazily and reused across calls.
+		/// </summary>
+		private Hitag hitag = null;
+		
+		public Hitag2ReaderInterface()
+		{
+		}
+		public string GetTagID(int comPortNum)
+		{
+			string reader="";
+			// Ports 10 and above need the device-namespace prefix; for example port 12 becomes
+			// \\.\COM12, while port 3 becomes COM3:.
+			if(comPortNum < 10)
+				reader = "COM" + comPortNum + ":";
+			else
+				reader = "\\\\.\\COM" + comPortNum;
+			// Uses its own instance rather than the shared field, so reading a tag does not
+			// disturb an upload session.
+			Hitag dra = new Hitag();
+			uint snr = 0;
+			try
+			{
+				if (!dra.Init(reader))
+				{
+					dra.Close();
+					throw new Exception("RFID initialisation failed.");
+				}
+				dra.HFReset();
+				snr = dra.GetSnr2();
+				dra.Close();				
+			}
+			catch
+			{
+				// Every failure, including init failure, surfaces with the same message.
+				throw new Exception("RFID initialisation failed.");
+			}
+			finally
+			{
+				dra.Close();
+			}
+			return snr.ToString();
+		}
+		public int FindDesktopReader()
+		{
+			return 0;
+		}
+		public string GetTagID(int comPortNum, int antenna)
+		{
+			return GetTagID(comPortNum);			
+		}
+		public void SetTime(int comPortNum)
+		{
+			try
+			{
+				if(!OpenAndSetRemote(comPortNum))
+					throw new Exception("Hitag interface error: EraseLog");	
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+			try
+			{
+				//YY is number of years starting from 2000
+				byte YY = (byte)((DateTime.Now.Year - 2000));
+				byte MM = (byte)DateTime.Now.Month;
+				byte DD = (byte)DateTime.Now.Day;
+				// Sunday is 0, following DayOfWeek.
+				byte dow = (byte)(int)DateTime.Now.DayOfWeek;
+				byte hh = (byte)DateTime.Now.Hour;
+				byte mm = (byte)DateTime.Now.Minute;
+				byte ss = (byte)DateTime.Now.Second;
+				byte sec = 0;
+				hitag.SetRTC(YY, MM, DD, dow, hh, mm, ss, sec);
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}				
+			try
+			{	
+				if(!SetAutomaticAndClose())
+					throw new Exception("Hitag interface error: EraseLog");	
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}				
+		}
+		unsafe public string GetTime(int comPortNum)
+		{
+			string retVal;
+			try
+			{
+				if(!OpenAndSetRemote(comPortNum))
+					throw new Exception("Hitag interface error: GetTime");	
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+			try
+			{
+				byte YY;
+				byte MM;
+				byte DD;
+				byte dow;
+				byte hh;
+				byte mm;
+				byte ss;
+				byte sec;
+				hitag.GetRTC(&YY, &MM, &DD, &dow, &hh, &mm, &ss, &sec);
+				retVal = "20" + YY.ToString("D2") + "-" 
+					+ MM.ToString("D2") + "-" 
+					+ DD.ToString("D2") + " " 
+					+ hh.ToString("D2") + ":" 
+					+ mm.ToString("D2") + ":" 
+					+ ss.ToString("D2");
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}				
+			try
+			{	
+				if(!SetAutomaticAndClose())
+					throw new Exception("Hitag interface error: GetTime");	
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}				
+			return retVal;
+		}
+		public void SetCards(int comPortNum, ArrayList cards)
+		{
+			try
+			{
+				if(!OpenAndSetRemote(comPortNum))
+					throw new Exception("Hitag interface error: SetCards");	
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+			try
+			{
+				// Each card takes 5 bytes; the buffer is rounded up to whole 16-byte sectors. For
+				// example 7 cards use 35 bytes, padded to 48, giving three sectors.
+				int byteCount = cards.Count*5/16*16; //ucitavam na svakih 16 byte-ova (16*8=128)	
+				if (byteCount!=cards.Count*5)
+					byteCount = (cards.Count*5/16+1)*16;
+				byte[] cardsToSend = new byte[byteCount];
+				int i=0,j=0;
+				for (i=0; i<byteCount; i++)
+					cardsToSend[i] = 0;
+				i=0;
+				// Cards are sorted before packing, so the table order follows CardsCompare and not
+				// the order the caller passed in.
+				cards.Sort(new Card.CardsCompare());
+				foreach(Card c in cards)
+				{
+					// TagID must parse as a uint, and Group must fit in one byte, or Parse/ToByte
+					// throws.
+					uint uTagID = uint.Parse(c.TagID);
+					// The tag ID is stored little-endian in the first four bytes, and the group
+					// goes in the fifth.
+					cardsToSend[i*5] = (byte)(uTagID & 0xff);
+					cardsToSend[i*5+1] = (byte)((uTagID & 0xff00) >> 8);
+					cardsToSend[i*5+2] = (byte)((uTagID & 0xff0000) >> 16);
+					cardsToSend[i*5+3] = (byte)((uTagID & 0xff000000) >> 24);					
+					cardsToSend[i*5+4] = Convert.ToByte(c.Group);
+					i++;
+				}
+				byte[] sector = new byte[16];
+
+				int r = hitag.StartUploadTable(cardsToSend.Length, 1);//1 je broj tabele (kartice)
+				// Sector numbering starts at 1. Upload stops at the first sector the device
+				// rejects, without reporting it.
+				for (i=1; i<=cardsToSend.Length/16; i++)
+				{
+					for (j=0; j<16; j++)
+						sector[j] = cardsToSend[(i-1)*16+j];
+					r = hitag.NextUploadTable(i, sector, 1);
+					if (r==0) 
+						break;	
+				}
+			}
+			catch(Exception e)
+			{
+				 throw e;
+			}				
+			try
+			{	
+				if(!SetAutomaticAndClose())
+					throw new Exception("Hitag interface error: SetCards");	
+			}
+			catch(Exception e)
+			{
+				 throw e;
+			}				
+		}	
+		public void SetTimeAccessProfiles(int comPortNum, byte[] TAPDbytes)
+		{			
+		}
+		public void SetGroupsAndEvents(int comPortNum, byte[] groupsAndEvents)
+		{
+			try
+			{
+				if(!OpenAndSetRemote(comPortNum))
+					throw new Exception("Hitag interface error: SetGroupsAndEvents");	
+			}
+			catch(Exception e)
+			{
+				throw e;
+			}				
+			try
+			{
+				// The input holds group and event halves interleaved: 336 group bytes, 72 event
+				// bytes, 336 group bytes, then 72 event bytes. This is 816 bytes total, and a
+				// shorter array throws.
+				byte[] groups = new byte[672]; //672 = 42*16
+				byte[] events = new byte[144]; //144 = 9*16
+				byte[] sector = new byte[16];
+
+				//prepisujem grupe
+				int i=0;
+				for (i=0; i<336; i++)
+				{
+					groups[i] = groupsAndEvents[i];
+				}
+				//prepisujem evente
+				for (i=0; i<72; i++)
+				{
+					events[i] = groupsAndEvents[336+i];
+				}
+				for (i=336; i<672; i++)
+				{
+					groups[i] = groupsAndEvents[336+72+i];
+				}
+				for (i=72; i<144; i++)
+				{
+					events[i] = groupsAndEvents[336+72+336+i];
+				}
+
+				//uploadujem grupe
+				int r = hitag.StartUploadTable(672, 3); //3 je broj tabele (groups)
+				int j = 0;
+				for (i=1; i<=42; i++) //42 = 672/16
+				{
+					for (j=0; j<16; j++)
+						sector[j] = groups[(i-1)*16+j];
+					r = hitag.NextUploadTable(i, sector, 3);
+					if (r==0) 
+						break;	
+				}
+				//uploadujem evente
+				r = hitag.StartUploadTable(144, 2); //2 je broj tabele (events)
+				for (i=1; i<=9; i++) //9 = 144/16
+				{
+					for (j=0; j<16; j++)
+						sector[j] = events[(i-1)*16+j];
+					r = hitag.NextUploadTable(i, sector, 2);
+					if (r==0) 
+						break;	
+				}
+			}
+			catch(Exception e)
+			{
+				 throw e;
+			}				
+			try
+			{	
+				if(!SetAutomaticAndClose())
+					throw new Exception("Hitag interface error: SetGroupsAndEvents");	
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+		}
+		unsafe public ArrayList GetLog(int comPortNum)
+		{
+			// The result of opening is not checked here, unlike the other commands.
+			OpenAndSetRemote(comPortNum);
+			ArrayList log = new ArrayList();
+			int numOfBytes;
+			// The log can be at most 512 KiB; numOfBytes reports how much was filled.
+			byte[] tmpBuffer = new byte[512 * 1024];//MAX_LOG_SIZE
+			try
+			{
+				if(!hitag.DownloadTable(&numOfBytes, tmpBuffer, 4))//4 je broj tabele (log)
+					throw new Exception("Error downloading LOG from Hitag device");	
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}				
+			// Each record is 16 bytes, and a trailing partial record is dropped.
+			int numOfLogLines = numOfBytes/16;
+			if (numOfLogLines>0)
+			{
+				LogLine logLine = null;
+				byte[] logLineBuffer = new byte[16];
+				for(int i=0; i<numOfLogLines; i++)
+				{
+					for(int j=0; j<16; j++)
+					{
+						logLineBuffer[j] = tmpBuffer[i*16+j];
+					}
+					logLine = new LogLine(logLineBuffer);
+					log.Add(logLine);
+				}
+			}
+			SetAutomaticAndClose();
+			return log;
+		}
+		public ArrayList GetDiffLog(int comPortNum)
+		{
+			return null;			
+		}
+		public void EraseLog(int comPortNum)
+		{
+			try
+			{
+				if(!OpenAndSetRemote(comPortNum))
+					throw new Exception("Hitag interface error: EraseLog");	
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+			try
+			{
+				hitag.EraseLog();
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+			try
+			{	
+				if(!SetAutomaticAndClose())
+					throw new Exception("Hitag interface error: EraseLog");	
+			}
+			catch(Exception e)
+			{
+			   throw e;
+			}				
+		}
+		public void SetObsoleteDesktopDevice()
+		{
+		}
+		public bool isOpen()
+		{
+			return true;
+		}
+		public bool Open(int comPortNum)
+		{
+			return true;
+		}
+		public bool Open(string IPAddress)
+		{
+			return true;
+		}
+		public bool Close()
+		{
+			return true;
+		}
+		/// <summary>
+		/// Opens the port and puts the device in mode 0; success depends only on SetMode returning
+		/// 1, so the Init result is overwritten.
+		/// </summary>
+		private bool OpenAndSetRemote(int comPortNum)
+		{
+			string reader="";
+			if(comPortNum < 10)
+				reader = "COM" + comPortNum + ":";
+			else
+				reader = "\\\\.\\COM" + comPortNum;
+			int retVal = 0;
+			if (hitag == null)
+				hitag = new Hitag();
+			try
+			{
+				if (!hitag.Init(reader))
+					retVal = 0;//nije uspeo da inicijalizuje
+				else
+					retVal = 1;
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}
+			try
+			{
+				retVal = hitag.SetMode(0);
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}
+			return (retVal==1);
+		}
+		/// <summary>
+		/// Returns the device to mode 1 before closing; success reflects only the Close result.
+		/// </summary>
+		private bool SetAutomaticAndClose()
+		{
+			int retVal = 0;
+			if (hitag == null)
+				hitag = new Hitag();
+			try
+			{
+				retVal = hitag.SetMode(1);
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}
+			try
+			{
+				retVal = hitag.Close();
+			}
+			catch(Exception e)
+			{
+			    throw e;
+			}
+			return (retVal==1);
+		}
+		public void WriteLogRecords(int comPortNum, ArrayList logLines)
+		{			
+		}
+		public int GetLogPercentage()
+		{
+			//this function should be used for FM5020 module
+			return 0;
+		}
+		
+		public string GetError()
+		{
+			return "";			
+		}
+
+		public string GetTechnologyType()
+		{
+			return "HITAG2";
+		}
+		
+		public string GetProductInfo(int comPortNum)
+		{
+			return "";
+		}
+		
+		public int GetDiffLogPointer(int comPortNum)
+		{
+			return 0;
+		}
+		
+		public int SetDiffLogPointer(int comPortNum, int newPointer)
+		{
+			return 0;
+		}
+		public string GetFirmwareVersion(int comPortNum)
+		{
+		    return "";
+		}
+	    
+		public string GetMACaddress(int comPortNum)
+		{
+		    return "";
+		}
+		
+	    public int SetDOs(int comPortNum, byte[] dos)
+	    {
+	    	return 0;
+	        
+	    }
+		
+	    public uint Ready()
+		{
+			return 0;
+		}
+
+		public void Flush()
+		{
+		}
+
+		public uint Recv(byte[] b,uint n)
+		{
+			return 0;
+		}
+	}
+}
