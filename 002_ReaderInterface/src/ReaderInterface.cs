@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Threading;
-using RFIDDevice;
+using RFID;
 
 namespace ReaderInterface
 {
@@ -53,8 +53,8 @@ namespace ReaderInterface
                 {
                     port = @"\\.\COM" + comPortNum.ToString();
                 }
-                MifareDesktopControl.MifareDesktopControl mifareDesktop =
-                    new MifareDesktopControl.MifareDesktopControl();
+                MifareDesktopControl mifareDesktop =
+                    new MifareDesktopControl();
 
                 mifareDesktop.InitializeDevice(port);
                 int[] ret;
