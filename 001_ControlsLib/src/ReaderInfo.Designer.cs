@@ -185,7 +185,7 @@ namespace ControlsLib
             this.IPaddress.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.IPaddress.ForeColor = System.Drawing.Color.Blue;
             this.IPaddress.Location = new System.Drawing.Point(25, -3);
-            this.IPaddress.Masked = Mask.IP;
+            this.IPaddress.Masked = Mask.IPAddress;
             this.IPaddress.Name = "IPaddress";
             this.IPaddress.Size = new System.Drawing.Size(126, 21);
             this.IPaddress.TabIndex = 1;
