@@ -53,7 +53,9 @@ namespace Tests
                 last = top;
                 FieldInfo message = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 seen.Add(message != null ? (string)message.GetValue(top) : top.Text);
-                if (queue.Count > 0) queue.Dequeue()(top); else top.Close();
+                // Posted, not called: an answer that opens another modal form must not hold up the tick.
+                Action<Form> answer = queue.Count > 0 ? queue.Dequeue() : f => f.Close();
+                top.BeginInvoke(answer, top);
             };
             timer.Start();
             try { action(); }

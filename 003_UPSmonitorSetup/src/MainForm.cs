@@ -24,11 +24,6 @@ namespace UPSmonitorSetup
         {
             try
             {
-                // These values replace the designer's client size of 385×474. At this width the
-                // column of controls starting at x=210 lies outside the window.
-                this.Width = 221;
-                this.Height = 393;
-
                 rfid = new RFIDDevice();
                 rfid.logging = true;
 

@@ -237,6 +237,76 @@ namespace RFID
             return Answer("SetDOs " + BitConverter.ToString(dos ?? new byte[0]), done);
         }
 
+        // The UPS monitor's settings: 4-byte values kept as given in the device memory.
+        static readonly string[] ipParameters = { "IP address", "Default gateway", "Subnet mask", "DNS1", "DNS2" };
+
+        int Read(string command, string[] names, params byte[][] values)
+        {
+            bool done = IsOpen && Array.TrueForAll(values, v => v != null && v.Length >= 4);
+            string data = "";
+            for (int i = 0; done && i < names.Length; i++)
+            {
+                Array.Copy(memory.Value(names[i]), values[i], 4);
+                data += " " + BitConverter.ToString(values[i], 0, 4);
+            }
+            return Answer(command, done, data);
+        }
+
+        int Write(string command, string[] names, params byte[][] values)
+        {
+            bool done = IsOpen && Array.TrueForAll(values, v => v != null && v.Length >= 4);
+            for (int i = 0; done && i < names.Length; i++)
+            {
+                memory.Values[names[i]] = new byte[4];
+                Array.Copy(values[i], memory.Values[names[i]], 4);
+                command += " " + BitConverter.ToString(values[i], 0, 4);
+            }
+            return Answer(command, done);
+        }
+
+        public int GetIPparameters(byte[] ip, byte[] gateway, byte[] mask, byte[] dns1, byte[] dns2)
+        {
+            return Read("GetIPparameters", ipParameters, ip, gateway, mask, dns1, dns2);
+        }
+
+        public int SetIPparameters(byte[] ip, byte[] gateway, byte[] mask, byte[] dns1, byte[] dns2)
+        {
+            return Write("SetIPparameters", ipParameters, ip, gateway, mask, dns1, dns2);
+        }
+
+        public int GetDHCP(out byte dhcp)
+        {
+            byte[] value = new byte[4];
+            int status = Read("GetDHCP", new[] { "DHCP" }, value);
+            dhcp = value[0];
+            return status;
+        }
+
+        public int SetDHCP(byte dhcp)
+        {
+            return Write("SetDHCP", new[] { "DHCP" }, new byte[] { dhcp, 0, 0, 0 });
+        }
+
+        public int GetMaxVoltage(byte[] value) { return Read("GetMaxVoltage", new[] { "Max voltage" }, value); }
+
+        public int SetMaxVoltage(byte[] value) { return Write("SetMaxVoltage", new[] { "Max voltage" }, value); }
+
+        public int GetMinVoltage(byte[] value) { return Read("GetMinVoltage", new[] { "Min voltage" }, value); }
+
+        public int SetMinVoltage(byte[] value) { return Write("SetMinVoltage", new[] { "Min voltage" }, value); }
+
+        public int GetMaxCurrent(byte[] value) { return Read("GetMaxCurrent", new[] { "Max current" }, value); }
+
+        public int SetMaxCurrent(byte[] value) { return Write("SetMaxCurrent", new[] { "Max current" }, value); }
+
+        public int GetTrapIP(byte[] value) { return Read("GetTrapIP", new[] { "Trap IP" }, value); }
+
+        public int SetTrapIP(byte[] value) { return Write("SetTrapIP", new[] { "Trap IP" }, value); }
+
+        public int GetTrapMask(byte[] value) { return Read("GetTrapMask", new[] { "Trap mask" }, value); }
+
+        public int SetTrapMask(byte[] value) { return Write("SetTrapMask", new[] { "Trap mask" }, value); }
+
         public uint Ready()
         {
             return (uint)sent.Count;
