@@ -50,7 +50,7 @@ namespace Tests
         {
             Address("127.0.9.5");
             info.ShowInfo();
-            Assert.InRange((DateTime.Now - DateTime.Parse(Label("RTC"))).TotalSeconds, -2, 3600 * 24 * 366);
+            Assert.InRange((DateTime.Now - DateTime.Parse(Label("RTC"))).TotalSeconds, -2, 3);
             Assert.Equal("02-00-7F-00-09-05", Label("MACaddress"));
             Assert.Contains("stand-in", Label("FWversion"));
         }
