@@ -57,6 +57,8 @@ namespace Tests
             mifare.Write(trailer, 63);
             Assert.Equal(MifareDesktopControl.MifareExceptionMessages[MifareDesktopControl.AUTENTIFICATION_ERROR],
                 Assert.Throws<MifareException>(() => mifare.Autentification(mifare.DetectCard(), 60)).Message);
+            mifare.Key = new byte[] { 0x12, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+            mifare.Autentification(mifare.DetectCard(), 60);                   // the sector's own key
             Environment.SetEnvironmentVariable("RFID_TAG", null);
             Assert.Equal(MifareDesktopControl.MifareExceptionMessages[MifareDesktopControl.NO_CARD],
                 Assert.Throws<MifareException>(() => mifare.DetectCard()).Message);
@@ -67,7 +69,7 @@ namespace Tests
         {
             MifareReaderInterface reader = new MifareReaderInterface();
             reader.SetObsoleteDesktopDevice();
-            Assert.Equal("185286120", reader.GetTagID(3));
+            Assert.Equal("305419896", reader.GetTagID(3));
             Environment.SetEnvironmentVariable("RFID_TAG", null);
             Assert.Equal("0", reader.GetTagID(11));
             Assert.Throws<MifareException>(() => reader.GetTagID(0));

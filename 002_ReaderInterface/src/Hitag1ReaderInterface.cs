@@ -110,15 +110,16 @@ namespace ReaderInterface
             {
                 // The RTC year holds 0-99, so only years 2000-2099 map correctly. For example,
                 // 2024 is sent as 24.
-                byte year = (byte)((DateTime.Now.Year) - 2000);
-                byte month = (byte)(DateTime.Now.Month);
-                byte day = (byte)(DateTime.Now.Day);
+                DateTime now = DateTime.Now;
+                byte year = (byte)((now.Year) - 2000);
+                byte month = (byte)(now.Month);
+                byte day = (byte)(now.Day);
                 // DayOfWeek numbers Sunday as 0 and Saturday as 6, which matches the reader's 0-6
                 // encoding, so a plain cast is enough.
-                byte dow = (byte)DateTime.Now.DayOfWeek;
-                byte hour = (byte)(DateTime.Now.Hour);
-                byte minute = (byte)(DateTime.Now.Minute);
-                byte second = (byte)(DateTime.Now.Second);
+                byte dow = (byte)now.DayOfWeek;
+                byte hour = (byte)(now.Hour);
+                byte minute = (byte)(now.Minute);
+                byte second = (byte)(now.Second);
                 // Sub-second fractions are always sent as zero, so the clock is set to the whole
                 // second.
                 byte fraction = 0;
@@ -135,6 +136,7 @@ namespace ReaderInterface
             }
             catch (Exception ex)
             {
+                SetAutomaticAndClose();
                 throw(ex);
             }
 
@@ -188,6 +190,7 @@ namespace ReaderInterface
             }
             catch (Exception ex)
             {
+                SetAutomaticAndClose();
                 throw(ex);
             }
 
@@ -251,8 +254,8 @@ namespace ReaderInterface
 
                 foreach (Card item in cards)
                 {
-                    // TagID must parse as a uint, otherwise this throws. The exception is rethrown
-                    // before the reader is returned to automatic mode.
+                    // TagID must parse as a uint, otherwise this throws. The reader is returned to
+                    // automatic mode before the exception is rethrown.
                     uint temp_id = uint.Parse(item.TagID);
                     // The ID is stored little-endian in the first four bytes of the 5-byte record.
                     // For example, 0x12345678 is stored as 78 56 34 12, followed by the group
@@ -273,7 +276,7 @@ namespace ReaderInterface
                 int status = hitag.StartUploadTable(BufA.Length, 1);
 
                 // Block numbers start at 1, not 0. The loop stops at the first block whose status
-                // is 0, so the remaining blocks are not sent.
+                // is 0, so the remaining blocks are not sent and the upload fails.
                 for (int i = 1; i <= BufA.Length / 16; i++)
                 {
                     for (int j = 0; j < 16; j++)
@@ -283,9 +286,12 @@ namespace ReaderInterface
                     if (status == 0)
                         break;
                 }
+                if (status == 0)
+                    throw new Exception("Hitag interface error: SetCards");
             }
             catch (Exception ex)
             {
+                SetAutomaticAndClose();
                 throw(ex);
             }
 
@@ -355,17 +361,16 @@ namespace ReaderInterface
                 for (int i = 0; i < 72; i++)
                     BufIE[i] = groupsAndEvents[21 * 16 + i];
 
-                // Input bytes 744-1079 fill the second half of the event table, so the input array
-                // must be at least 1080 bytes long or this throws IndexOutOfRangeException.
+                // Input bytes 408-743 fill the second half of the event table.
                 for (int i = 21 * 16; i < 42 * 16; i++)
-                    BufEI[i] = groupsAndEvents[408 + i];
+                    BufEI[i] = groupsAndEvents[72 + i];
 
-                // Input bytes 816-887 fill the last 72 bytes of the group table.
+                // Input bytes 744-815 fill the last 72 bytes of the group table.
                 for (int i = 72; i < 9 * 16; i++)
-                    BufIE[i] = groupsAndEvents[744 + i];
+                    BufIE[i] = groupsAndEvents[672 + i];
 
                 // Table 3 (events) is uploaded before table 2 (groups). Each upload numbers its
-                // blocks from 1 and stops at the first block with a status of 0.
+                // blocks from 1 and fails at the first block with a status of 0.
                 int status = hitag.StartUploadTable(BufEI.Length, 3);
 
                 for (int i = 1; i <= BufEI.Length / 16; i++)
@@ -377,6 +382,8 @@ namespace ReaderInterface
                     if (status == 0)
                         break;
                 }
+                if (status == 0)
+                    throw new Exception("Hitag interface error: SetGroupsAndEvents");
 
                 status = hitag.StartUploadTable(BufIE.Length, 2);
 
@@ -389,9 +396,12 @@ namespace ReaderInterface
                     if (status == 0)
                         break;
                 }
+                if (status == 0)
+                    throw new Exception("Hitag interface error: SetGroupsAndEvents");
             }
             catch (Exception ex)
             {
+                SetAutomaticAndClose();
                 throw(ex);
             }
 
@@ -417,7 +427,8 @@ namespace ReaderInterface
         public ArrayList GetLog(int comPortNum)
         {
             // The reader has to be in remote mode before it will send its log.
-            this.OpenAndSetRemote(comPortNum);
+            if (!this.OpenAndSetRemote(comPortNum))
+                throw new Exception("Hitag interface error: GetLog");
             ArrayList log = new ArrayList();
 
             int totalLength;
@@ -435,6 +446,7 @@ namespace ReaderInterface
             }
             catch (Exception ex)
             {
+                this.SetAutomaticAndClose();
                 throw(ex);
             }
 
@@ -502,6 +514,7 @@ namespace ReaderInterface
             }
             catch (Exception ex)
             {
+                SetAutomaticAndClose();
                 throw(ex);
             }
 
@@ -608,9 +621,12 @@ namespace ReaderInterface
 
             try
             {
-                // Mode 0 is remote. The status from Init above is overwritten here, so the return
-                // value reflects only SetMode.
-                status = hitag.SetMode(0);
+                // Mode 0 is remote, set only on a port that Init opened. A port whose mode cannot
+                // be set is closed again.
+                if (status == 1)
+                    status = hitag.SetMode(0);
+                if (status != 1)
+                    hitag.Close();
             }
             catch (Exception ex)
             {

@@ -76,19 +76,21 @@ namespace ReaderInterface
 			try
 			{
 				//YY is number of years starting from 2000
-				byte YY = (byte)((DateTime.Now.Year - 2000));
-				byte MM = (byte)DateTime.Now.Month;
-				byte DD = (byte)DateTime.Now.Day;
+				DateTime now = DateTime.Now;
+				byte YY = (byte)((now.Year - 2000));
+				byte MM = (byte)now.Month;
+				byte DD = (byte)now.Day;
 				// Sunday is 0, following DayOfWeek.
-				byte dow = (byte)(int)DateTime.Now.DayOfWeek;
-				byte hh = (byte)DateTime.Now.Hour;
-				byte mm = (byte)DateTime.Now.Minute;
-				byte ss = (byte)DateTime.Now.Second;
+				byte dow = (byte)(int)now.DayOfWeek;
+				byte hh = (byte)now.Hour;
+				byte mm = (byte)now.Minute;
+				byte ss = (byte)now.Second;
 				byte sec = 0;
 				hitag.SetRTC(YY, MM, DD, dow, hh, mm, ss, sec);
 			}
 			catch(Exception e)
 			{
+				SetAutomaticAndClose();
 			    throw e;
 			}				
 			try
@@ -133,6 +135,7 @@ namespace ReaderInterface
 			}
 			catch(Exception e)
 			{
+				SetAutomaticAndClose();
 			    throw e;
 			}				
 			try
@@ -190,7 +193,7 @@ namespace ReaderInterface
 
 				int r = hitag.StartUploadTable(cardsToSend.Length, 1);//1 je broj tabele (kartice)
 				// Sector numbering starts at 1. Upload stops at the first sector the device
-				// rejects, without reporting it.
+				// rejects, and the failure is raised.
 				for (i=1; i<=cardsToSend.Length/16; i++)
 				{
 					for (j=0; j<16; j++)
@@ -199,9 +202,12 @@ namespace ReaderInterface
 					if (r==0) 
 						break;	
 				}
+				if (r==0)
+					throw new Exception("Hitag interface error: SetCards");
 			}
 			catch(Exception e)
 			{
+				SetAutomaticAndClose();
 				 throw e;
 			}				
 			try
@@ -250,11 +256,11 @@ namespace ReaderInterface
 				}
 				for (i=336; i<672; i++)
 				{
-					groups[i] = groupsAndEvents[336+72+i];
+					groups[i] = groupsAndEvents[72+i];
 				}
 				for (i=72; i<144; i++)
 				{
-					events[i] = groupsAndEvents[336+72+336+i];
+					events[i] = groupsAndEvents[336+336+i];
 				}
 
 				//uploadujem grupe
@@ -268,6 +274,8 @@ namespace ReaderInterface
 					if (r==0) 
 						break;	
 				}
+				if (r==0)
+					throw new Exception("Hitag interface error: SetGroupsAndEvents");
 				//uploadujem evente
 				r = hitag.StartUploadTable(144, 2); //2 je broj tabele (events)
 				for (i=1; i<=9; i++) //9 = 144/16
@@ -278,9 +286,12 @@ namespace ReaderInterface
 					if (r==0) 
 						break;	
 				}
+				if (r==0)
+					throw new Exception("Hitag interface error: SetGroupsAndEvents");
 			}
 			catch(Exception e)
 			{
+				SetAutomaticAndClose();
 				 throw e;
 			}				
 			try
@@ -295,8 +306,8 @@ namespace ReaderInterface
 		}
 		unsafe public ArrayList GetLog(int comPortNum)
 		{
-			// The result of opening is not checked here, unlike the other commands.
-			OpenAndSetRemote(comPortNum);
+			if(!OpenAndSetRemote(comPortNum))
+				throw new Exception("Hitag interface error: GetLog");
 			ArrayList log = new ArrayList();
 			int numOfBytes;
 			// The log can be at most 512 KiB; numOfBytes reports how much was filled.
@@ -308,6 +319,7 @@ namespace ReaderInterface
 			}
 			catch(Exception e)
 			{
+				SetAutomaticAndClose();
 			    throw e;
 			}				
 			// Each record is 16 bytes, and a trailing partial record is dropped.
@@ -350,6 +362,7 @@ namespace ReaderInterface
 			}
 			catch(Exception e)
 			{
+				SetAutomaticAndClose();
 			   throw e;
 			}				
 			try
@@ -382,8 +395,8 @@ namespace ReaderInterface
 			return true;
 		}
 		/// <summary>
-		/// Opens the port and puts the device in mode 0; success depends only on SetMode returning
-		/// 1, so the Init result is overwritten.
+		/// Opens the port and puts the device in mode 0; a port that does not open or whose mode
+		/// cannot be set is closed and false is returned.
 		/// </summary>
 		private bool OpenAndSetRemote(int comPortNum)
 		{
@@ -408,7 +421,10 @@ namespace ReaderInterface
 			}
 			try
 			{
-				retVal = hitag.SetMode(0);
+				if (retVal == 1)
+					retVal = hitag.SetMode(0);
+				if (retVal != 1)
+					hitag.Close();
 			}
 			catch(Exception e)
 			{

@@ -142,6 +142,10 @@ namespace ReaderInterface
 			}
 		}
 		/// <summary>
+		/// Key A of the card's sectors; a new card's transport key unless set.
+		/// </summary>
+		public byte[] Key = {0xff, 0xff, 0xff, 0xff, 0xff, 0xff};
+		/// <summary>
 		/// Needs the serial returned by DetectCard; the key is coded by the host first and only
 		/// that coded form is used to authenticate the block.
 		/// </summary>
@@ -149,7 +153,7 @@ namespace ReaderInterface
 		{
 			try
 			{
-				byte[] key = {0xff, 0xff, 0xff, 0xff, 0xff, 0xff};
+				byte[] key = Key;
 				// The coded key buffer is twice the six-byte key length.
 				byte[] keyCoded = new byte[12];
 				int r = HostCodeKey(key, keyCoded);
@@ -217,8 +221,8 @@ namespace ReaderInterface
 			}
 		}
 		/// <summary>
-		/// True only when the native state byte is exactly 1. A failed query reports the HALT_ERROR
-		/// message, not a gate message.
+		/// True only when the native state byte is exactly 1. A failed query reports the gate
+		/// handling message.
 		/// </summary>
 		unsafe public bool GateUnlocked()
 		{
@@ -229,7 +233,7 @@ namespace ReaderInterface
 
 				if (r == 0)
 				{
-					throw new MifareException(MifareExceptionMessages[HALT_ERROR]);
+					throw new MifareException(MifareExceptionMessages[GATE_HANDLING_ERROR]);
 				}
 				return (state==1);
 			}
@@ -239,8 +243,7 @@ namespace ReaderInterface
 			}
 		}
 		/// <summary>
-		/// A zero result from SwitchLed is ignored, so LED and gate commands never throw on device
-		/// failure.
+		/// A zero result from SwitchLed raises the gate handling error.
 		/// </summary>
 		public void GateHandling(int ledState, int gateState)
 		{
@@ -249,6 +252,7 @@ namespace ReaderInterface
 				int r = SwitchLed(ledState, gateState);
 				if (r == 0)
 				{
+					throw new MifareException(MifareExceptionMessages[GATE_HANDLING_ERROR]);
 				}
 			}
 			catch(Exception e)

@@ -11,7 +11,7 @@ namespace ReaderInterface
     {
         RFIDDevice rfid = null;
         int baudrate;
-		static string technologyType;
+		string technologyType;
 		string errorText;
 		byte logPercentage = 0;
 
@@ -31,10 +31,9 @@ namespace ReaderInterface
             {
                 if (logging)
                 {
-                    // OpenOrCreate without truncation writes from the start of an existing file,
-                    // overwriting older content in place. Failures are swallowed, so swlog may
-                    // stay null; WriteAppLog catches that.
-                    fslog = System.IO.File.Open("ReaderInterfaceLog.txt", System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                    // New output is appended after the content of an existing file. Failures are
+                    // swallowed, so swlog may stay null; WriteAppLog catches that.
+                    fslog = System.IO.File.Open("ReaderInterfaceLog.txt", System.IO.FileMode.Append, System.IO.FileAccess.Write);
                     swlog = new System.IO.StreamWriter(fslog);
                 }
             }
@@ -137,7 +136,14 @@ namespace ReaderInterface
                     // This assumes port names of the form "COMn"; a name that does not fit makes
                     // int.Parse throw, and the search then ends with 0.
                     portNum = int.Parse(portName.Substring(3));
-                    if (DesktopReaderPresent(portNum)) return portNum;
+                    // A port that is busy or fails to open is passed over.
+                    try
+                    {
+                        if (DesktopReaderPresent(portNum)) return portNum;
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             catch
@@ -158,7 +164,16 @@ namespace ReaderInterface
 				throw exc;
 			}
 			
-			string tagID = rfid.GetTagSerialNumber(antenna).ToString();
+			string tagID;
+			try
+			{
+				tagID = rfid.GetTagSerialNumber(antenna).ToString();
+			}
+			catch (Exception exc)
+			{
+				SetAutomaticAndClose();
+				throw exc;
+			}
 			
 			try
 			{
@@ -188,13 +203,14 @@ namespace ReaderInterface
 			{
 				// The year is sent as an offset from 2000 and the century is sent as 0. DayOfWeek
 				// gives Sunday = 0.
-				byte year    = (byte)(DateTime.Now.Year  - 2000);
-				byte month   = (byte)DateTime.Now.Month;
-				byte day     = (byte)DateTime.Now.Day;
-				byte dow     = (byte)DateTime.Now.DayOfWeek;
-				byte hour    = (byte)DateTime.Now.Hour;
-				byte minute  = (byte)DateTime.Now.Minute;
-				byte second  = (byte)DateTime.Now.Second;
+				DateTime now = DateTime.Now;
+				byte year    = (byte)(now.Year  - 2000);
+				byte month   = (byte)now.Month;
+				byte day     = (byte)now.Day;
+				byte dow     = (byte)now.DayOfWeek;
+				byte hour    = (byte)now.Hour;
+				byte minute  = (byte)now.Minute;
+				byte second  = (byte)now.Second;
 				byte century = 0; //not used for now
 
 				int setResult = rfid.SetRTC(year, month, day, dow, hour, minute, second, century);
@@ -203,6 +219,7 @@ namespace ReaderInterface
 			}
 			catch (Exception exc)
 			{
+				SetAutomaticAndClose();
 				throw exc;
 			} 
 			finally 
@@ -226,13 +243,14 @@ namespace ReaderInterface
 			
 			try
 			{
-				byte year    = (byte)(DateTime.Now.Year  - 2000);
-				byte month   = (byte)DateTime.Now.Month;
-				byte day     = (byte)DateTime.Now.Day;
-				byte dow     = (byte)DateTime.Now.DayOfWeek;
-				byte hour    = (byte)DateTime.Now.Hour;
-				byte minute  = (byte)DateTime.Now.Minute;
-				byte second  = (byte)DateTime.Now.Second;
+				DateTime now = DateTime.Now;
+				byte year    = (byte)(now.Year  - 2000);
+				byte month   = (byte)now.Month;
+				byte day     = (byte)now.Day;
+				byte dow     = (byte)now.DayOfWeek;
+				byte hour    = (byte)now.Hour;
+				byte minute  = (byte)now.Minute;
+				byte second  = (byte)now.Second;
 				byte century = 0; //not used for now
 
 				int setResult = rfid.SetRTC(year, month, day, dow, hour, minute, second, century);
@@ -275,6 +293,7 @@ namespace ReaderInterface
 			}
 			catch (Exception exc)
 			{
+				SetAutomaticAndClose();
 				throw exc;
 			}
 			finally
@@ -343,8 +362,7 @@ namespace ReaderInterface
 				bool retVal = false;
 
 				// Up to 3 attempts; each failed attempt restarts the whole table from package 1.
-				// If all 3 fail, the method returns without throwing and only errorText records
-				// the failure.
+				// If all 3 fail, errorText records the failure and the method throws.
 				while (retryNum < 3 && !retVal)
 				{ 
 					commResult = rfid.StartUploadTable(cardArray.Length, 1);
@@ -382,6 +400,7 @@ namespace ReaderInterface
 						else retVal = true;
 					}
 				} 
+				if (!retVal) throw new Exception("RFID interface error: SetCards - Upload");
 			}
 			catch (Exception exc)
 			{
@@ -515,11 +534,9 @@ namespace ReaderInterface
 							if (tableSize > 16*9) tableSize = 16*9; //force size to be no more then 144 bytes
 							int packageNum = tableSize / 16; //length of one package is 16 bytes
 							if (tableSize % 16 > 0) packageNum++;
-							// If the reader reports fewer than 144 bytes, this array is smaller
-							// than 144. Step 6 then reads past its end, and the resulting
-							// exception is rethrown after the reader is returned to automatic
-							// mode.
-							dataEvents = new byte[packageNum*16];
+							// If the reader reports fewer than 144 bytes, the rest of the 9
+							// packages sent again in step 6 stays 0xFF.
+							for (int i = 0; i < 9*16; i++) dataEvents[i] = 0xFF;
 
 							byte[] data = new byte[16];
 							int k = 1;
@@ -583,6 +600,7 @@ namespace ReaderInterface
 						else retValU = true;
 					}
 				} 
+				if (!retValU) throw new Exception("RFID interface error: SetTimeAccessProfiles - Upload");
 					
 
 				// The events downloaded in step 3.5 are uploaded again unchanged, after the group
@@ -624,6 +642,7 @@ namespace ReaderInterface
 							else retValU = true;
 						}
 					}
+					if (!retValU) throw new Exception("RFID interface error: SetTimeAccessProfiles - Upload");
 				} 
 			}
 			catch (Exception exc)
@@ -653,7 +672,7 @@ namespace ReaderInterface
 			try
 			{
 				// The input is laid out as 336 group bytes, 72 event bytes, 336 group bytes, then
-				// 72 event bytes, for 816 bytes in total. The offsets 408 and 744 are the
+				// 72 event bytes, for 816 bytes in total. The offsets 72 and 672 are the
 				// differences between the source and target index of the second half of each
 				// table.
 				byte[] TAPDGroupBytes = new byte[672];
@@ -662,11 +681,11 @@ namespace ReaderInterface
 
 				for (int i=0; i<336; i++) TAPDGroupBytes[i] = groupsAndEvents[i];
 				for (int i=0; i<72; i++) TAPDEventBytes[i] = groupsAndEvents[336+i];
-				for (int i=336; i<672; i++) TAPDGroupBytes[i] = groupsAndEvents[408+i];
-				for (int i=72; i<144; i++) TAPDEventBytes[i] = groupsAndEvents[744+i];
+				for (int i=336; i<672; i++) TAPDGroupBytes[i] = groupsAndEvents[72+i];
+				for (int i=72; i<144; i++) TAPDEventBytes[i] = groupsAndEvents[672+i];
 				
-				// Unlike SetTimeAccessProfiles, there are no retries here and the start results
-				// are not checked; a failed package only stops its own loop.
+				// Unlike SetTimeAccessProfiles, there are no retries here; a failed package ends
+				// the upload with an exception.
 				int commRetValue = rfid.StartUploadTable(672, 3);
 				int j = 1;
 				for (j=1; j<=42; j++) 
@@ -679,6 +698,7 @@ namespace ReaderInterface
 						break;
 					}
 				}
+				if (commRetValue == 0) throw new Exception("RFID interface error: SetGroupsAndEvents");
 				
 				commRetValue = rfid.StartUploadTable(9*16, 2);
 				for (j=1; j<=9; j++) 
@@ -691,6 +711,7 @@ namespace ReaderInterface
 						break;
 					}
 				}
+				if (commRetValue == 0) throw new Exception("RFID interface error: SetGroupsAndEvents");
 			}
 			catch (Exception exc)
 			{
@@ -1589,12 +1610,17 @@ namespace ReaderInterface
 				throw exc;
 			}
 			
-			foreach(LogLine ll in logLines)
+			try
 			{
-				rfid.WriteLogRecord(ll.ToBytes(0));
+				foreach(LogLine ll in logLines)
+				{
+					rfid.WriteLogRecord(ll.ToBytes(0));
+				}
 			}
-
-			SetAutomaticAndClose();
+			finally
+			{
+				SetAutomaticAndClose();
+			}
 		}
 
 		public int SetDOs(int comPortNum, byte[] dos)
@@ -1609,9 +1635,15 @@ namespace ReaderInterface
 				throw exc;
 			}
 			
-			int result = rfid.SetDOs(dos);
-
-			SetAutomaticAndClose();
+			int result;
+			try
+			{
+				result = rfid.SetDOs(dos);
+			}
+			finally
+			{
+				SetAutomaticAndClose();
+			}
 			
 			return result;
 		}
@@ -1645,13 +1677,18 @@ namespace ReaderInterface
 
             string prodInfoString = "";
             
-            int result = rfid.GetProductInfo(prodInfo);
-            if (result == 1)
+            try
             {
-                for (int i=0;i<16;i++) prodInfoString += prodInfo[i].ToString("X2"); 
+                int result = rfid.GetProductInfo(prodInfo);
+                if (result == 1)
+                {
+                    for (int i=0;i<16;i++) prodInfoString += prodInfo[i].ToString("X2"); 
+                }
             }
-
-            SetAutomaticAndClose();
+            finally
+            {
+                SetAutomaticAndClose();
+            }
 
 
             return prodInfoString;

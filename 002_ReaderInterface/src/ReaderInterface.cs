@@ -35,6 +35,7 @@ namespace ReaderInterface
                 }
                 catch (Exception e)
                 {
+                    if (mifare != null) mifare.Close();
                     throw e;
                 }
             }
@@ -72,11 +73,9 @@ namespace ReaderInterface
                 {
                     mifareDesktop.DeviceClose();
                 }
-                // Joins the decimal text of the four values from the last to the first, with no
-                // padding, then removes leading zeros. Example: {1,2,0,0} gives "0021", which
-                // becomes "21".
-                tagID = ((uint)ret[3]).ToString() + ((uint)ret[2]).ToString()+
-                    ((uint)ret[1]).ToString() + ((uint)ret[0]).ToString();
+                // The four serial bytes, the last the most significant, make one unsigned number,
+                // as the wall readers report it. Example: {0x78,0x56,0x34,0x12} gives "305419896".
+                tagID = ((uint)(ret[3] << 24 | ret[2] << 16 | ret[1] << 8 | ret[0])).ToString();
                 tagID = tagID.TrimStart('0');
                 // An all-zero ID is returned as "0", not as an empty string.
                 if (tagID.Length == 0) tagID = "0";
@@ -100,7 +99,16 @@ namespace ReaderInterface
                 throw e;
             }
             // Runs after OpenAndSetRemote has succeeded, so mifare is open and in remote mode.
-            string tagID = mifare.GetTagSerialNumber(antenna).ToString();
+            string tagID;
+            try
+            {
+                tagID = mifare.GetTagSerialNumber(antenna).ToString();
+            }
+            catch (Exception e)
+            {
+                SetAutomaticAndClose();
+                throw e;
+            }
            
             try
             {
@@ -128,13 +136,14 @@ namespace ReaderInterface
             {
                 // The reader stores a two-digit year offset from 2000, and day of week with Sunday
                 // as 0. Hundredths are always sent as 0.
-                byte year = (byte)(DateTime.Now.Year - 2000);
-                byte month = (byte)DateTime.Now.Month;
-                byte day = (byte)DateTime.Now.Day;
-                byte dayOfWeek = (byte)DateTime.Now.DayOfWeek;
-                byte hour = (byte)DateTime.Now.Hour;
-                byte minute = (byte)DateTime.Now.Minute;
-                byte second = (byte)DateTime.Now.Second;
+                DateTime now = DateTime.Now;
+                byte year = (byte)(now.Year - 2000);
+                byte month = (byte)now.Month;
+                byte day = (byte)now.Day;
+                byte dayOfWeek = (byte)now.DayOfWeek;
+                byte hour = (byte)now.Hour;
+                byte minute = (byte)now.Minute;
+                byte second = (byte)now.Second;
                 byte hund = 0;
                 int ret = mifare.SetRTC(year, month, day, dayOfWeek,
                     hour, minute, second, hund);
@@ -143,6 +152,7 @@ namespace ReaderInterface
             }
             catch (Exception e)
             {
+                SetAutomaticAndClose();
                 throw e;
             }
                     
@@ -163,13 +173,14 @@ namespace ReaderInterface
         {
             try//set time
             {
-                byte year = (byte)(DateTime.Now.Year - 2000);
-                byte month = (byte)DateTime.Now.Month;
-                byte day = (byte)DateTime.Now.Day;
-                byte dayOfWeek = (byte)DateTime.Now.DayOfWeek;
-                byte hour = (byte)DateTime.Now.Hour;
-                byte minute = (byte)DateTime.Now.Minute;
-                byte second = (byte)DateTime.Now.Second;
+                DateTime now = DateTime.Now;
+                byte year = (byte)(now.Year - 2000);
+                byte month = (byte)now.Month;
+                byte day = (byte)now.Day;
+                byte dayOfWeek = (byte)now.DayOfWeek;
+                byte hour = (byte)now.Hour;
+                byte minute = (byte)now.Minute;
+                byte second = (byte)now.Second;
                 byte hund = 0;
                 int ret = mifare.SetRTC(year, month, day, dayOfWeek,
                     hour, minute, second, hund);
@@ -205,6 +216,7 @@ namespace ReaderInterface
             }
             catch (Exception e)
             {
+                SetAutomaticAndClose();
                 throw e;
             }
             SetAutomaticAndClose();
@@ -261,7 +273,7 @@ namespace ReaderInterface
                 int tryOut = 0;
                 bool OK = false;
                 // Up to 3 attempts. A failed block restarts the whole upload from StartUploadTable
-                // after 100 ms. If all three fail, only errorText records it and no exception is
+                // after 100 ms. If all three fail, errorText records it and an exception is
                 // raised.
                 while (tryOut < 3 && !OK)
                 {
@@ -294,6 +306,8 @@ namespace ReaderInterface
                     }
                     else OK = true;
                 }
+                if (!OK)
+                    throw new Exception("Mifare interface error: SetCards - Upload");
             }
             catch (Exception e)
             {
@@ -331,15 +345,15 @@ namespace ReaderInterface
                     GTdata[i] = groupsAndEvents[i];
                 for (int i = 0; i < 3 * 8 * 3; i++)
                     DOdata[i] = groupsAndEvents[3 * 16 * 7 + i];
-                // These reads reach input offset 1079, so groupsAndEvents must hold at least 1080
-                // bytes or an IndexOutOfRangeException is thrown.
+                // The next 336 bytes fill the second half of GTdata and the last 72 bytes the
+                // second half of DOdata, so groupsAndEvents holds 816 bytes.
                 for (int i = 3 * 16 * 7; i < 2 * 3 * 16 * 7; i++)
-                    GTdata[i] = groupsAndEvents[3 * 16 * 7 + 3 * 8 * 3 + i];
+                    GTdata[i] = groupsAndEvents[3 * 8 * 3 + i];
                 for (int i = 3 * 8 * 3; i < 2 * 3 * 8 * 3; i++)
-                    DOdata[i] = groupsAndEvents[3 * 16 * 7 + 3 * 8 * 3 + 3 * 16 * 7 + i];
+                    DOdata[i] = groupsAndEvents[3 * 16 * 7 + 3 * 16 * 7 + i];
 
                 // Table 3 (42 blocks) is sent before table 2 (9 blocks). Neither upload is
-                // retried, and a failed block only ends that table's loop.
+                // retried, and a failed block ends the upload with an exception.
                 int ret = mifare.StartUploadTable(3 * 16 * 14, 3);
                 for (int index = 1; index <= 42; index++)
                 {
@@ -351,6 +365,8 @@ namespace ReaderInterface
                         break;
                     }
                 }
+                if (ret == 0)
+                    throw new Exception("Mifare interface error: SetGroupsAndEvents");
                 ret = mifare.StartUploadTable(3 * 16 * 3, 2);
                 for (int index = 1; index <= 9; index++)
                 {
@@ -362,9 +378,12 @@ namespace ReaderInterface
                         break;
                     }
                 }
+                if (ret == 0)
+                    throw new Exception("Mifare interface error: SetGroupsAndEvents");
             }
             catch (Exception e)
             {
+                SetAutomaticAndClose();
                 throw e;
             }
             try
@@ -886,13 +905,19 @@ namespace ReaderInterface
             {
                 throw e;
             }
-            foreach (LogLine lline in logLines)
+            try
             {
-                // Writes each line using its byte form from ToBytes(0). Return values are not
-                // checked.
-                mifare.WriteLogRecord(lline.ToBytes(0));
+                foreach (LogLine lline in logLines)
+                {
+                    // Writes each line using its byte form from ToBytes(0). Return values are not
+                    // checked.
+                    mifare.WriteLogRecord(lline.ToBytes(0));
+                }
             }
-            SetAutomaticAndClose();
+            finally
+            {
+                SetAutomaticAndClose();
+            }
         }
         public int GetLogPercentage()
         {

@@ -29,7 +29,7 @@ namespace UPSmonitorSetup
 
                 // AppLog.txt stays open for the life of the form and is closed in
                 // MainForm_FormClosing.
-                fslog = File.Open("AppLog.txt", FileMode.OpenOrCreate, FileAccess.Write);
+                fslog = File.Open("AppLog.txt", FileMode.Append, FileAccess.Write);
                 swlog = new StreamWriter(fslog);
 
                 RetrieveAddress();
@@ -223,14 +223,15 @@ namespace UPSmonitorSetup
                     {
                         // The device keeps a two-digit year offset from 2000. For example, 2024 is
                         // sent as 24, and Get prints it back by prefixing "20".
-                        yy = (byte)(DateTime.Now.Year - 2000);
-                        mm = (byte)DateTime.Now.Month;
-                        dd = (byte)DateTime.Now.Day;
+                        DateTime now = DateTime.Now;
+                        yy = (byte)(now.Year - 2000);
+                        mm = (byte)now.Month;
+                        dd = (byte)now.Day;
                         // DayOfWeek counts Sunday as 0 through Saturday as 6.
-                        dw = (byte)DateTime.Now.DayOfWeek;
-                        hh = (byte)DateTime.Now.Hour;
-                        mnt = (byte)DateTime.Now.Minute;
-                        ss = (byte)DateTime.Now.Second;
+                        dw = (byte)now.DayOfWeek;
+                        hh = (byte)now.Hour;
+                        mnt = (byte)now.Minute;
+                        ss = (byte)now.Second;
                         // Milliseconds are always sent as 0, and the time sent is the PC's local
                         // time.
                         ms = 0;
