@@ -180,9 +180,9 @@ namespace Tests
                 Click("btnSet" + value[0], Enter("tbValue", value[2]));
                 Assert.Equal(new[] { value[1] + value[2] }, Click("btnGet" + value[0]));
             }
-            Click("btnGetMinCurrent", Enter("tbValue", "16000"));      // the Set button of Max current
+            Click("btnSetMaxCurrent", Enter("tbValue", "16000"));
             Assert.Equal(new[] { "Max current [mA]", "Value out of range (0 - 99000)!", "Max current [mA]" },
-                Click("btnGetMinCurrent", Enter("tbValue", "99001"), Ui.Click("OK"), Enter("tbValue", "", "Cancel")));
+                Click("btnSetMaxCurrent", Enter("tbValue", "99001"), Ui.Click("OK"), Enter("tbValue", "", "Cancel")));
             Assert.Equal(new[] { "Max current [mA]: 16000" }, Click("btnGetMaxCurrent"));
         }
 

@@ -38,7 +38,7 @@ namespace UPSmonitorSetup
             this.btnSetMinVoltage = new System.Windows.Forms.Button();
             this.lblMinVoltage = new System.Windows.Forms.Label();
             this.btnGetMaxCurrent = new System.Windows.Forms.Button();
-            this.btnGetMinCurrent = new System.Windows.Forms.Button();
+            this.btnSetMaxCurrent = new System.Windows.Forms.Button();
             this.lblMaxCurrent = new System.Windows.Forms.Label();
             this.btnGetDHCP = new System.Windows.Forms.Button();
             this.btnSetDHCP = new System.Windows.Forms.Button();
@@ -319,17 +319,17 @@ namespace UPSmonitorSetup
             this.btnGetMaxCurrent.UseVisualStyleBackColor = true;
             this.btnGetMaxCurrent.Click += new System.EventHandler(this.MaxCurrent);
             // 
-            // btnGetMinCurrent
+            // btnSetMaxCurrent
             // 
-            this.btnGetMinCurrent.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.btnGetMinCurrent.Location = new System.Drawing.Point(286, 246);
-            this.btnGetMinCurrent.Name = "btnGetMinCurrent";
-            this.btnGetMinCurrent.Size = new System.Drawing.Size(74, 23);
-            this.btnGetMinCurrent.TabIndex = 18;
-            this.btnGetMinCurrent.TabStop = false;
-            this.btnGetMinCurrent.Text = "Set";
-            this.btnGetMinCurrent.UseVisualStyleBackColor = true;
-            this.btnGetMinCurrent.Click += new System.EventHandler(this.MaxCurrent);
+            this.btnSetMaxCurrent.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnSetMaxCurrent.Location = new System.Drawing.Point(286, 246);
+            this.btnSetMaxCurrent.Name = "btnSetMaxCurrent";
+            this.btnSetMaxCurrent.Size = new System.Drawing.Size(74, 23);
+            this.btnSetMaxCurrent.TabIndex = 18;
+            this.btnSetMaxCurrent.TabStop = false;
+            this.btnSetMaxCurrent.Text = "Set";
+            this.btnSetMaxCurrent.UseVisualStyleBackColor = true;
+            this.btnSetMaxCurrent.Click += new System.EventHandler(this.MaxCurrent);
             // 
             // lblMaxCurrent
             // 
@@ -477,7 +477,7 @@ namespace UPSmonitorSetup
             this.Controls.Add(this.btnSetDHCP);
             this.Controls.Add(this.lblDHCP);
             this.Controls.Add(this.btnGetMaxCurrent);
-            this.Controls.Add(this.btnGetMinCurrent);
+            this.Controls.Add(this.btnSetMaxCurrent);
             this.Controls.Add(this.lblMaxCurrent);
             this.Controls.Add(this.btnGetMinVoltage);
             this.Controls.Add(this.btnSetMinVoltage);
@@ -538,7 +538,7 @@ namespace UPSmonitorSetup
         private System.Windows.Forms.Button btnSetMinVoltage;
         private System.Windows.Forms.Label lblMinVoltage;
         private System.Windows.Forms.Button btnGetMaxCurrent;
-        private System.Windows.Forms.Button btnGetMinCurrent;
+        private System.Windows.Forms.Button btnSetMaxCurrent;
         private System.Windows.Forms.Label lblMaxCurrent;
         private System.Windows.Forms.Button btnGetDHCP;
         private System.Windows.Forms.Button btnSetDHCP;

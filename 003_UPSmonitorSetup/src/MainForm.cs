@@ -582,9 +582,7 @@ namespace UPSmonitorSetup
         {
             // Bytes are least significant first. For example, {0x10, 0x27, 0x00, 0x00} gives
             // 10000. A top byte of 0x80 or more gives a negative int.
-            int val = (int)(b[0] + (b[1] << 8) + (b[2] << 16) + (b[3] << 24));
-
-            return val;
+            return b[0] + (b[1] << 8) + (b[2] << 16) + (b[3] << 24);
         }
 
         /// <summary>
@@ -605,9 +603,7 @@ namespace UPSmonitorSetup
         /// </summary>
         private int ShortLittleEndian2Int(byte[] b)
         {
-            int val = (int)(b[0] + (b[1] << 8));
-
-            return val;
+            return b[0] + (b[1] << 8);
         }
 
         private void MaxVoltage(object sender, EventArgs e)
