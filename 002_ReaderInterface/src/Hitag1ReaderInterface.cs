@@ -20,14 +20,14 @@ namespace ReaderInterface
         {
             // Ports 1-9 use the short "COMn:" name. Ports 10 and up need the Win32 device
             // namespace form, so port 12 becomes \\.\COM12 after unescaping.
-            string comPortPort;
+            string portName;
             if (comPortNum < 10)
             {
-                comPortPort = "COM" + comPortNum.ToString() + ":";
+                portName = "COM" + comPortNum.ToString() + ":";
             }
             else
             {
-                comPortPort = "\\\\.\\COM" + comPortNum.ToString();
+                portName = "\\\\.\\COM" + comPortNum.ToString();
             }
 
             // This is a local instance, separate from the shared hitag field used by the upload
@@ -39,7 +39,7 @@ namespace ReaderInterface
             {
                 // If Init fails, the port is closed before throwing. Any failure inside the try,
                 // including a failing HFReset or GetSnr, is reported with the same message.
-                if (!hitag.Init(comPortPort))
+                if (!hitag.Init(portName))
                 {
                     hitag.Close();
                     throw new Exception("RFID initialisation failed.");
@@ -345,38 +345,36 @@ namespace ReaderInterface
             try
             {
 
-                // ie. Groups
-                // ei. Events
-                byte[] BufEI = new byte[42 * 16];
-                // The group table is 9 blocks of 16 bytes (144 bytes). The event table is 42
-                // blocks of 16 bytes (672 bytes).
-                byte[] BufIE = new byte[9 * 16];
+                // The group table is 42 blocks of 16 bytes (672 bytes). The event table is 9
+                // blocks of 16 bytes (144 bytes).
+                byte[] BufGroups = new byte[42 * 16];
+                byte[] BufEvents = new byte[9 * 16];
                 byte[] BufB = new byte[16];
 
-                // Input bytes 0-335 fill the first half of the event table.
+                // Input bytes 0-335 fill the first half of the group table.
                 for(int i=0; i<21*16;i++)
-                    BufEI[i]=groupsAndEvents[i];
+                    BufGroups[i]=groupsAndEvents[i];
 
-                // Input bytes 336-407 fill the first 72 bytes of the group table.
+                // Input bytes 336-407 fill the first 72 bytes of the event table.
                 for (int i = 0; i < 72; i++)
-                    BufIE[i] = groupsAndEvents[21 * 16 + i];
+                    BufEvents[i] = groupsAndEvents[21 * 16 + i];
 
-                // Input bytes 408-743 fill the second half of the event table.
+                // Input bytes 408-743 fill the second half of the group table.
                 for (int i = 21 * 16; i < 42 * 16; i++)
-                    BufEI[i] = groupsAndEvents[72 + i];
+                    BufGroups[i] = groupsAndEvents[72 + i];
 
-                // Input bytes 744-815 fill the last 72 bytes of the group table.
+                // Input bytes 744-815 fill the last 72 bytes of the event table.
                 for (int i = 72; i < 9 * 16; i++)
-                    BufIE[i] = groupsAndEvents[672 + i];
+                    BufEvents[i] = groupsAndEvents[672 + i];
 
-                // Table 3 (events) is uploaded before table 2 (groups). Each upload numbers its
+                // Table 3 (groups) is uploaded before table 2 (events). Each upload numbers its
                 // blocks from 1 and fails at the first block with a status of 0.
-                int status = hitag.StartUploadTable(BufEI.Length, 3);
+                int status = hitag.StartUploadTable(BufGroups.Length, 3);
 
-                for (int i = 1; i <= BufEI.Length / 16; i++)
+                for (int i = 1; i <= BufGroups.Length / 16; i++)
                 {
                     for (int j = 0; j < 16; j++)
-                        BufB[j] = BufEI[(i - 1) * 16 + j];
+                        BufB[j] = BufGroups[(i - 1) * 16 + j];
 
                     status = hitag.NextUploadTable(i, BufB, 3);
                     if (status == 0)
@@ -385,12 +383,12 @@ namespace ReaderInterface
                 if (status == 0)
                     throw new Exception("Hitag interface error: SetGroupsAndEvents");
 
-                status = hitag.StartUploadTable(BufIE.Length, 2);
+                status = hitag.StartUploadTable(BufEvents.Length, 2);
 
-                for (int i = 1; i <= BufIE.Length / 16; i++)
+                for (int i = 1; i <= BufEvents.Length / 16; i++)
                 {
                     for (int j = 0; j < 16; j++)
-                        BufB[j] = BufIE[(i - 1) * 16 + j];
+                        BufB[j] = BufEvents[(i - 1) * 16 + j];
 
                     status = hitag.NextUploadTable(i, BufB, 2);
                     if (status == 0)
@@ -590,16 +588,16 @@ namespace ReaderInterface
         /// <returns>true if setting the mode succeeded</returns>
         private bool OpenAndSetRemote(int comPortNum)
         {
-            string comPortPort;
+            string portName;
                     // The port name follows the same rule as GetTagID: "COMn:" below 10, and the
                     // \\.\COMn form from 10 upward.
                     if (comPortNum < 10)
                     {
-                        comPortPort = "COM" + comPortNum.ToString() + ":";
+                        portName = "COM" + comPortNum.ToString() + ":";
                     }
                     else
                     {
-                        comPortPort = "\\\\.\\COM" + comPortNum.ToString();
+                        portName = "\\\\.\\COM" + comPortNum.ToString();
                     }
 
             int status = 0;
@@ -610,7 +608,7 @@ namespace ReaderInterface
 
             try
             {
-                if (!hitag.Init(comPortPort))
+                if (!hitag.Init(portName))
                     status = 0;
                 else status = 1;
             }

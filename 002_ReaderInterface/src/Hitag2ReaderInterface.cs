@@ -21,27 +21,27 @@ namespace ReaderInterface
 		}
 		public string GetTagID(int comPortNum)
 		{
-			string reader="";
+			string portName="";
 			// Ports 10 and above need the device-namespace prefix; for example port 12 becomes
 			// \\.\COM12, while port 3 becomes COM3:.
 			if(comPortNum < 10)
-				reader = "COM" + comPortNum + ":";
+				portName = "COM" + comPortNum + ":";
 			else
-				reader = "\\\\.\\COM" + comPortNum;
+				portName = "\\\\.\\COM" + comPortNum;
 			// Uses its own instance rather than the shared field, so reading a tag does not
 			// disturb an upload session.
-			Hitag dra = new Hitag();
+			Hitag hitag = new Hitag();
 			uint snr = 0;
 			try
 			{
-				if (!dra.Init(reader))
+				if (!hitag.Init(portName))
 				{
-					dra.Close();
+					hitag.Close();
 					throw new Exception("RFID initialisation failed.");
 				}
-				dra.HFReset();
-				snr = dra.GetSnr2();
-				dra.Close();				
+				hitag.HFReset();
+				snr = hitag.GetSnr2();
+				hitag.Close();				
 			}
 			catch
 			{
@@ -50,7 +50,7 @@ namespace ReaderInterface
 			}
 			finally
 			{
-				dra.Close();
+				hitag.Close();
 			}
 			return snr.ToString();
 		}
@@ -81,12 +81,12 @@ namespace ReaderInterface
 				byte MM = (byte)now.Month;
 				byte DD = (byte)now.Day;
 				// Sunday is 0, following DayOfWeek.
-				byte dow = (byte)(int)now.DayOfWeek;
+				byte dow = (byte)now.DayOfWeek;
 				byte hh = (byte)now.Hour;
 				byte mm = (byte)now.Minute;
 				byte ss = (byte)now.Second;
-				byte sec = 0;
-				hitag.SetRTC(YY, MM, DD, dow, hh, mm, ss, sec);
+				byte fraction = 0;
+				hitag.SetRTC(YY, MM, DD, dow, hh, mm, ss, fraction);
 			}
 			catch(Exception e)
 			{
@@ -124,8 +124,8 @@ namespace ReaderInterface
 				byte hh;
 				byte mm;
 				byte ss;
-				byte sec;
-				hitag.GetRTC(&YY, &MM, &DD, &dow, &hh, &mm, &ss, &sec);
+				byte fraction;
+				hitag.GetRTC(&YY, &MM, &DD, &dow, &hh, &mm, &ss, &fraction);
 				retVal = "20" + YY.ToString("D2") + "-" 
 					+ MM.ToString("D2") + "-" 
 					+ DD.ToString("D2") + " " 
@@ -177,8 +177,7 @@ namespace ReaderInterface
 				cards.Sort(new Card.CardsCompare());
 				foreach(Card c in cards)
 				{
-					// TagID must parse as a uint, and Group must fit in one byte, or Parse/ToByte
-					// throws.
+					// TagID must parse as a uint, or Parse throws.
 					uint uTagID = uint.Parse(c.TagID);
 					// The tag ID is stored little-endian in the first four bytes, and the group
 					// goes in the fifth.
@@ -186,7 +185,7 @@ namespace ReaderInterface
 					cardsToSend[i*5+1] = (byte)((uTagID & 0xff00) >> 8);
 					cardsToSend[i*5+2] = (byte)((uTagID & 0xff0000) >> 16);
 					cardsToSend[i*5+3] = (byte)((uTagID & 0xff000000) >> 24);					
-					cardsToSend[i*5+4] = Convert.ToByte(c.Group);
+					cardsToSend[i*5+4] = c.Group;
 					i++;
 				}
 				byte[] sector = new byte[16];
@@ -400,17 +399,17 @@ namespace ReaderInterface
 		/// </summary>
 		private bool OpenAndSetRemote(int comPortNum)
 		{
-			string reader="";
+			string portName="";
 			if(comPortNum < 10)
-				reader = "COM" + comPortNum + ":";
+				portName = "COM" + comPortNum + ":";
 			else
-				reader = "\\\\.\\COM" + comPortNum;
+				portName = "\\\\.\\COM" + comPortNum;
 			int retVal = 0;
 			if (hitag == null)
 				hitag = new Hitag();
 			try
 			{
-				if (!hitag.Init(reader))
+				if (!hitag.Init(portName))
 					retVal = 0;//nije uspeo da inicijalizuje
 				else
 					retVal = 1;

@@ -30,7 +30,7 @@ namespace ReaderInterface
 			{
 				isValid = true;
 				uint uTagID;
-				uTagID = ( (uint)(((uint)data[3] << 24) | ((uint)data[2] << 16) | ((uint)data[1] << 8) | data[0]) );
+				uTagID = ((uint)data[3] << 24) | ((uint)data[2] << 16) | ((uint)data[1] << 8) | data[0];
 				tagID = uTagID.ToString();
 				if (data[4]>0x01 && uTagID!=0) isValid = false; //for dummy logclean records
 				antenna = data[4].ToString();
@@ -51,8 +51,8 @@ namespace ReaderInterface
 					+ ToTwoDigitString(hh) + ":" 
 					+ ToTwoDigitString(mm) + ":" 
 					+ ToTwoDigitString(ss);
-				actionByte = (byte)data[12]; //ako bude potreba, i ovaj atribut se moze staviti u string
-				action = ((byte)data[12]).ToString();
+				actionByte = data[12]; //ako bude potreba, i ovaj atribut se moze staviti u string
+				action = data[12].ToString();
 			}
 			catch(Exception) //just in case - should never happen
 			{

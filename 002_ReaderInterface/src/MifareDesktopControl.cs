@@ -153,10 +153,9 @@ namespace ReaderInterface
 		{
 			try
 			{
-				byte[] key = Key;
 				// The coded key buffer is twice the six-byte key length.
 				byte[] keyCoded = new byte[12];
-				int r = HostCodeKey(key, keyCoded);
+				int r = HostCodeKey(Key, keyCoded);
 				if (r == 0)
 				{
 					throw new MifareException(MifareExceptionMessages[CODE_KEY_ERROR]);

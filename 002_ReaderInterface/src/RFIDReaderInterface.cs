@@ -128,11 +128,9 @@ namespace ReaderInterface
                 string[] portsArray = System.IO.Ports.SerialPort.GetPortNames();
                 if (portsArray == null || portsArray.Length == 0) return 0;
 
-                string portName;
                 int portNum;
-                foreach (string pname in portsArray)
+                foreach (string portName in portsArray)
                 {
-                    portName = pname;
                     // This assumes port names of the form "COMn"; a name that does not fit makes
                     // int.Parse throw, and the search then ends with 0.
                     portNum = int.Parse(portName.Substring(3));
@@ -1236,7 +1234,6 @@ namespace ReaderInterface
 
 			try
 			{
-				string resultString2 = "";
 				byte[] mac=new byte[6];
 
                 if (rfid.GetMACaddress(mac) != 0)
@@ -1245,12 +1242,11 @@ namespace ReaderInterface
                     {
                         // The MAC address is formatted as six upper-case hex pairs joined by '-';
                         // an empty string is returned if the device call returns 0.
-                        resultString2 += mac[i].ToString("X02");
+                        resultString += mac[i].ToString("X02");
                         if (i < mac.Length - 1)
-                            resultString2 += "-";
+                            resultString += "-";
                     }
 
-                    resultString = resultString2;
                     errorText += "Firmware version got ";
                 }
 			}
