@@ -76,9 +76,6 @@ namespace ReaderInterface
                 // The four serial bytes, the last the most significant, make one unsigned number,
                 // as the wall readers report it. Example: {0x78,0x56,0x34,0x12} gives "305419896".
                 tagID = ((uint)(ret[3] << 24 | ret[2] << 16 | ret[1] << 8 | ret[0])).ToString();
-                tagID = tagID.TrimStart('0');
-                // An all-zero ID is returned as "0", not as an empty string.
-                if (tagID.Length == 0) tagID = "0";
                 return tagID;
             }
         }
@@ -132,23 +129,9 @@ namespace ReaderInterface
             {
                 throw e;
             }
-            try//set time
+            try
             {
-                // The reader stores a two-digit year offset from 2000, and day of week with Sunday
-                // as 0. Hundredths are always sent as 0.
-                DateTime now = DateTime.Now;
-                byte year = (byte)(now.Year - 2000);
-                byte month = (byte)now.Month;
-                byte day = (byte)now.Day;
-                byte dayOfWeek = (byte)now.DayOfWeek;
-                byte hour = (byte)now.Hour;
-                byte minute = (byte)now.Minute;
-                byte second = (byte)now.Second;
-                byte hund = 0;
-                int ret = mifare.SetRTC(year, month, day, dayOfWeek,
-                    hour, minute, second, hund);
-                if (ret == 0) 
-                    throw new Exception("Mifare interface error: SetTime");
+                SetTime();
             }
             catch (Exception e)
             {
@@ -167,12 +150,15 @@ namespace ReaderInterface
             }
         }
         /// <summary>
-        /// Assumes the device is already open and in remote mode; used inside the log reads.
+        /// Assumes the device is already open and in remote mode; used by SetTime(comPortNum) and
+        /// inside the log reads.
         /// </summary>
         private void SetTime()
         {
             try//set time
             {
+                // The reader stores a two-digit year offset from 2000, and day of week with Sunday
+                // as 0. Hundredths are always sent as 0.
                 DateTime now = DateTime.Now;
                 byte year = (byte)(now.Year - 2000);
                 byte month = (byte)now.Month;
